@@ -33,7 +33,7 @@ public class ObjManager : MonoBehaviour {
 
     public TreestateToShader treestateToShader;
 
-    public TreeContoller Trees;
+    public TreeController Trees;
 
 	// Use this for initialization
 	void Start (){}

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-public class TreeContoller : MonoBehaviour {
+public class TreeController : MonoBehaviour {
 
     public Tree[,] Trees;
     public List<TreeEvent> events = new List<TreeEvent>();
