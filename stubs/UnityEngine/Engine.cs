@@ -164,13 +164,14 @@ namespace UnityEngine
 
         static void Remove(Object obj)
         {
-            GameObject gameObject = obj as GameObject;
-            if (gameObject == null)
+            Component component = obj as Component;
+            if ((object)component != null)
             {
-                obj.destroyed = true;
-                ((Component)obj).gameObject.components.Remove((Component)obj);
+                component.destroyed = true;
+                component.gameObject.components.Remove(component);
                 return;
             }
+            GameObject gameObject = (GameObject)obj;
             foreach (Transform child in gameObject.transform.children.ToArray())
             {
                 Remove(child.gameObject);
