@@ -118,10 +118,10 @@ public class Helicopter : MonoBehaviour
 				ObjManager.ObjMan.Trees.ExtinguishFromHeli(hit.point, (int)waterCollisionRadius);
 
 				Collider[] hitColliders = Physics.OverlapSphere(hit.point, waterCollisionRadius, waterBasketMask);
-				if (hitColliders.Length > 0)
+				// Every overlapping collider is checked for a Pyro, since the ground comes first.
+				foreach (Collider hitCollider in hitColliders)
 				{
-					// Only the first overlapping collider is checked for a Pyro.
-					Pyro pyroScript = hitColliders[0].GetComponent<Pyro>();
+					Pyro pyroScript = hitCollider.GetComponent<Pyro>();
 					if (pyroScript != null)
 					{
 						pyroScript.Drench();

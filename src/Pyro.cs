@@ -83,6 +83,7 @@ public class Pyro : MonoBehaviour
         _drenchedTimer += Time.deltaTime;
         if(_drenchedTimer > drenchTimeToKill)
         {
+            Destroy(this.gameObject);
         }
     }
 
