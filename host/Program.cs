@@ -25,7 +25,7 @@ public static class Program
 
     /// <summary>
     /// Builds the scene: a lake west of the start, a forest to the east with the pyro at its edge,
-    /// a damsel under the helicopter and the base beside it.
+    /// the helicopter over the base and a damsel beside it.
     /// </summary>
     public static void LoadScene()
     {
@@ -35,7 +35,7 @@ public static class Program
         Box("Base", "Base", 0, new Vector3(40, 0, 128), new Vector3(6, 1, 6));
 
         GameObject helicopterObj = new GameObject("Helicopter") { tag = "Player" };
-        helicopterObj.transform.position = new Vector3(60, 5, 128);
+        helicopterObj.transform.position = new Vector3(40, 5, 128);
         helicopterObj.AddComponent<Rigidbody>().drag = 2;
         GameObject ladder = Child("Ladder", helicopterObj);
         ladder.tag = "Ladder";
@@ -44,7 +44,7 @@ public static class Program
         BoxCollider ladderCollider = ladder.AddComponent<BoxCollider>();
         ladderCollider.isTrigger = true;
         ladderCollider.center = new Vector3(0, -2.5f, 0);
-        ladderCollider.size = new Vector3(3, 5, 3);
+        ladderCollider.size = new Vector3(5, 5, 5);
         GameObject waterBasket = Child("WaterBasket", helicopterObj);
         waterBasket.AddComponent<ParticleSystem>();
         Helicopter helicopter = helicopterObj.AddComponent<Helicopter>();

@@ -10,7 +10,7 @@ public class HelicopterTests
     {
         Play.Load();
         Program.Run("60, Left Thumb Stick X=1");
-        Assert.True(Play.Helicopter.position.x > 64);
+        Assert.True(Play.Helicopter.position.x > 44);
         Assert.Equal(128, Play.Helicopter.position.z, 3);
         Assert.True(Play.Helicopter.forward.x > 0.999f);
         Program.Run("60");
