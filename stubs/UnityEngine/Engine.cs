@@ -79,17 +79,14 @@ namespace UnityEngine
                     Debug.Log(e);
                 }
             }
-            foreach (Object obj in toDestroy.ToArray())
-            {
-                Remove(obj);
-            }
+            toDestroy.ForEach(Remove);
             toDestroy.Clear();
             Time.frameCount++;
         }
 
         internal static IEnumerable<Component> Components()
         {
-            return objects.ToArray().Where(o => !o.destroyed).SelectMany(o => o.components);
+            return objects.ToArray().SelectMany(o => o.components);
         }
 
         /// <summary>
@@ -106,12 +103,12 @@ namespace UnityEngine
         /// <summary>
         /// Calls the method of that name, public or not; an exception is logged and the frame goes on.
         /// </summary>
-        internal static bool Send(MonoBehaviour behaviour, string message, params object[] args)
+        internal static void Send(MonoBehaviour behaviour, string message, params object[] args)
         {
             MethodInfo method = Message(behaviour.GetType(), message);
             if (method == null || behaviour.destroyed)
             {
-                return false;
+                return;
             }
             try
             {
@@ -121,7 +118,6 @@ namespace UnityEngine
             {
                 Debug.Log(e.InnerException);
             }
-            return true;
         }
 
         static MethodInfo Message(Type type, string name)
@@ -164,8 +160,8 @@ namespace UnityEngine
 
         static void Remove(Object obj)
         {
-            Component component = obj as Component;
-            if ((object)component != null)
+            // A type test, since a destroyed object already equals null.
+            if (obj is Component component)
             {
                 component.destroyed = true;
                 component.gameObject.components.Remove(component);
