@@ -49,12 +49,13 @@ public static class Program
         waterBasket.AddComponent<ParticleSystem>();
         Helicopter helicopter = helicopterObj.AddComponent<Helicopter>();
         helicopter.multiplier = 1;
-        helicopter.acceleration = 0.3f;
+        helicopter.acceleration = 18;
         helicopter.turnSpeed = 3;
         helicopter.ladder = ladder;
         helicopter.ladderDropTime = 1;
         helicopter.waterBasket = waterBasket;
-        helicopter.waterBasketMask = (1 << GroundLayer) | (1 << WaterLayer) | (1 << PyroLayer);
+        helicopter.waterBasketMask = (1 << GroundLayer) | (1 << WaterLayer);
+        helicopter.waterCollisionMask = 1 << PyroLayer;
         helicopter.timeToFillBasket = 2;
         helicopter.waterCollisionRadius = 3;
 
@@ -85,7 +86,7 @@ public static class Program
         BitmapSpawner spawner = new GameObject("BitmapSpawner").AddComponent<BitmapSpawner>();
 
         GameObject damsel = Box("Damsel", "Damsel", 0, new Vector3(60, 0, 128), Vector3.one);
-        damsel.AddComponent<Damsel>().Speed = 0.01f;
+        damsel.AddComponent<Damsel>().Speed = 0.6f;
         GameObject gameController = new GameObject("GameController") { tag = "GameController" };
         GameController controller = gameController.AddComponent<GameController>();
         controller.damselAmount = 5;

@@ -84,8 +84,12 @@ public class BitmapSpawner : MonoBehaviour
                     // Pixels are stored row by row, so in a 4-wide image pixel (1,2) is at 1 + 4*2
                     // = 9. Each pixel becomes one world unit in x and z.
                     int i = (x + _spawnBitmap.width * z);
-                    // The roll comes before the water check, so water is recorded only for cells
-                    // that pass it.
+                    // A red value under 50 in the height map marks water, whatever the mask says or
+                    // the roll gives.
+                    if (_heightColors[i].r < 50)
+                    {
+                        _theObjMan.allObjs[i] = new Water();
+                    }
                     if (chance(spawnChance))
                     {
                         PlaceTrees(v3Origin, _spawnColors[i], _heightColors[i], i);
@@ -114,12 +118,6 @@ public class BitmapSpawner : MonoBehaviour
 
     private void PlaceTrees(Vector3 v3Pos, Color32 spawnColor, Color32 heightColor, int gridIndex)
     {
-        // A red value under 50 in the height map marks water, whatever the mask says.
-        if (heightColor.r < 50)
-        {
-            _theObjMan.allObjs[gridIndex] = new Water();
-        }
-               
         if (spawnColor.r == 0 && spawnColor.g == 0 && spawnColor.b == 0)
         {
             //black just means null

@@ -169,9 +169,9 @@ public class Damsel : MonoBehaviour
                                 + ((GetTileState(current.X + i, current.Y + j) == TileState.Fire) ? 2.5f : 0f);
                             if(GetTileState(current.X + i, current.Y + j) == TileState.Obstacle) {
                                 Debug.Log("WATER");
-                                // Water cells get MaxValue, so the backtrack below never steps
-                                // onto them.
-                                tentative_cost = float.MaxValue;
+                                // Water cells get infinity: visited, and the backtrack below
+                                // never steps onto them.
+                                tentative_cost = float.PositiveInfinity;
                             }
                             searchlist[(current.X + i), (current.Y + j)] = tentative_cost;
                             if((current.X + i) == (int)_Target.x && (current.Y + j) == (int)_Target.z) {
@@ -229,8 +229,7 @@ public class Damsel : MonoBehaviour
 
         }
         transform.LookAt(_wayPoints[0]);
-        // Speed is applied per frame without deltaTime, so pace depends on frame rate.
-        transform.position = Vector3.MoveTowards(this.transform.position, _wayPoints[0], Speed);
+        transform.position = Vector3.MoveTowards(this.transform.position, _wayPoints[0], Speed*Time.deltaTime);
     }
 
     TileState GetTileState(Vector3 _Target)

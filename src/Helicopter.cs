@@ -47,8 +47,7 @@ public class Helicopter : MonoBehaviour
 
 	void UpdateMovement()
 	{
-		// Adds to velocity every frame without deltaTime, so acceleration depends on frame rate.
-		_rigidbody.velocity += new Vector3(_movement.x * acceleration, 0, _movement.y * acceleration);
+		_rigidbody.velocity += new Vector3(_movement.x * acceleration, 0, _movement.y * acceleration) * Time.deltaTime;
 	}
 
 	void UpdateRotation()
@@ -117,8 +116,8 @@ public class Helicopter : MonoBehaviour
 				// Trees are doused around the ray hit point, not below the helicopter.
 				ObjManager.ObjMan.Trees.ExtinguishFromHeli(hit.point, (int)waterCollisionRadius);
 
-				Collider[] hitColliders = Physics.OverlapSphere(hit.point, waterCollisionRadius, waterBasketMask);
-				// Every overlapping collider is checked for a Pyro, since the ground comes first.
+				Collider[] hitColliders = Physics.OverlapSphere(hit.point, waterCollisionRadius, waterCollisionMask);
+				// Every overlapping collider is checked for a Pyro.
 				foreach (Collider hitCollider in hitColliders)
 				{
 					Pyro pyroScript = hitCollider.GetComponent<Pyro>();

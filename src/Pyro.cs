@@ -35,9 +35,9 @@ public class Pyro : MonoBehaviour
         animator.Play("PyroRunning");
 
         objman = ObjManager.ObjMan;
-        // Grid size is fixed at 256 here rather than read from widthHeightOfMap.
-        Width = 256;
-        Height = 256;
+        // The map is square, so both dimensions come from the single widthHeightOfMap value.
+        Width = objman.widthHeightOfMap;
+        Height = objman.widthHeightOfMap;
 
         _heightMap = Resources.Load("Heightmap") as Texture2D;
 
@@ -58,7 +58,7 @@ public class Pyro : MonoBehaviour
 
         }
 
-        // Within 1.5 Manhattan of the target it ignites its own cell, not the target cell.
+        // Within 1.5 Manhattan of the target it ignites the target cell.
         if (Mathf.Abs(_Target.x - _position.x) + Mathf.Abs(_Target.z - _position.z) < 1.5f)
         {
             if (_timeSinceLastFire > TimeBetweenFires)
@@ -135,8 +135,7 @@ public class Pyro : MonoBehaviour
     void StartFire()
     {
         _timeSinceLastFire = 0;
-        // Ignite assumes a tree exists at this cell.
-        objman.Trees.Ignite((int)_position.x, (int)_position.z);
+        objman.Trees.Ignite((int)_Target.x, (int)_Target.z);
     }
 
     void Move()
@@ -153,8 +152,8 @@ public class Pyro : MonoBehaviour
         // Calculate new waypoints if reached final goal
         if (_wayPoints.Count == 0)
         {
-            // If not at the target yet, head straight for it
-            if (Mathf.Abs(_position.x - _Target.x) + Mathf.Abs(_position.z - _Target.z) > 0.2f)
+            // If at the target already, head straight for it
+            if (Mathf.Abs(_position.x - _Target.x) + Mathf.Abs(_position.z - _Target.z) < 0.2f)
             {
                 _wayPoints = new List<Vector3>() { _Target };
                 return;
@@ -186,7 +185,7 @@ public class Pyro : MonoBehaviour
                                 float tentative_cost = (searchlist[current.X, current.Y] + Mathf.Sqrt(Math.Abs(i) + Math.Abs(j))) 
                                      + ((GetTileState(current.X + i, current.Y + j) != TileState.Tree) ? .5f : 0);
                                 if(GetTileState(current.X + i, current.Y + j) == TileState.Obstacle) {
-                                        tentative_cost = float.MaxValue;
+                                        tentative_cost = float.PositiveInfinity;
                                 }
                                 searchlist[(current.X + i), (current.Y + j)] = tentative_cost;
                                 if((current.X + i) == (int)_Target.x && (current.Y + j) == (int)_Target.z) {
@@ -245,7 +244,7 @@ public class Pyro : MonoBehaviour
 
     void CalculateInterestMap()
     {
-        // Rebuilt from scratch over the whole 256x256 map on every re-target.
+        // Rebuilt from scratch over the whole map on every re-target.
         _interestMap = new float[Width, Height];
         for (int i = 0; i < _interestMap.GetLength(0); i++)
         {

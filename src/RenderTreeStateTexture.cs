@@ -66,13 +66,15 @@ public class RenderTreeStateTexture : MonoBehaviour
         renderTexture = RenderTexture.active;
         RenderTexture.active = cam.targetTexture;
         cam.Render();
-        cameraImage = new Texture2D(size, size, TextureFormat.RGBA32, false);
+        if (cameraImage == null)
+            cameraImage = new Texture2D(size, size, TextureFormat.RGBA32, false);
         cameraImage.ReadPixels(new Rect(0, 0, size, size), 0, 0);
         cameraImage.Apply();
         RenderTexture.active = renderTexture;
         Texture2D img = new Texture2D(size, size);
         img.ReadPixels(new Rect(0, 0, size, size), 0, 0);
         img.Apply();
+        Destroy(img);
         material.SetTexture("_RenderTexture", cameraImage); ;
     }
 

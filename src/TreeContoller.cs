@@ -64,10 +64,10 @@ public class TreeContoller : MonoBehaviour {
 	void Update () {
 	    for(int i = 0; i < events.Count; i++)
         {
-            // Time runs 8 times faster here; expired events are dropped without running their
-            // Action.
+            // Time runs 8 times faster here; expired events run their Action and are dropped.
             if (events[i].timeToEvent < Time.deltaTime * 8)
             {
+                events[i].Action();
                 events.RemoveAt(i);
                 i--;
                 continue;

@@ -66,6 +66,8 @@ public class TreeController : MonoBehaviour {
         // is not rescheduled.
         if(Trees[x,y].Ignite())
         {
+            // Events left from an earlier fire of this tree are dropped.
+            events.RemoveAll(e => e.x == x && e.y == y);
             // Spread happens after 1 second and death after 12, so a burning tree spreads fire
             // long before it burns out.
             events.Add(

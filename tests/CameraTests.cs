@@ -19,6 +19,8 @@ public class CameraTests
         Assert.Equal(256, copy.width);
         Assert.Equal(256, copy.height);
         Assert.Equal(Color.red, copy.GetPixel(3, 4));
+        Program.Run("1");
+        Assert.Same(copy, stateCamera.GetComponent<RenderTreeStateTexture>().material.GetTexture("_RenderTexture"));
     }
 
     [Fact]

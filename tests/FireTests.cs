@@ -7,14 +7,26 @@ public class FireTests
     static TreeController Trees { get { return ObjManager.ObjMan.Trees; } }
 
     [Fact]
-    public void PyroLightsATreeOnceTimeBetweenFiresHasPassed()
+    public void PyroWalksAroundWaterAndLightsItsTargetOnceTimeBetweenFiresHasPassed()
     {
         Play.Load();
-        Program.Run("150");
-        Assert.DoesNotContain(Trees.Trees.Cast<Tree>(), t => t.state == TreeState.Burning);
-        Program.Run("150");
-        Assert.Contains(Trees.Trees.Cast<Tree>(), t => t.state == TreeState.Burning);
-        Assert.Equal("PyroRunning", GameObject.Find("Pyro").GetComponent<Animator>().playedState);
+        GridObject[] grid = ObjManager.ObjMan.allObjs;
+        for (int z = 125; z <= 131; z++)
+        {
+            grid[98 + z * 256] = new Water();
+        }
+        Pyro pyro = GameObject.Find("Pyro").GetComponent<Pyro>();
+        int frames = 0;
+        while (frames < 600 && Trees.events.Count == 0)
+        {
+            Program.Run("1");
+            frames++;
+            Assert.False(grid[(int)pyro.transform.position.x + (int)pyro.transform.position.z * 256] is Water);
+        }
+        Assert.InRange(frames, 181, 599);
+        Vector3 target = Play.Field<Vector3>(pyro, "_Target");
+        Assert.Equal(TreeState.Burning, Trees.Trees[(int)target.x, (int)target.z].state);
+        Assert.Equal("PyroRunning", pyro.GetComponent<Animator>().playedState);
     }
 
     [Fact]
@@ -74,7 +86,7 @@ public class FireTests
         });
         GridObject[] grid = ObjManager.ObjMan.allObjs;
         int[] water = Enumerable.Range(0, grid.Length).Where(i => grid[i] is Water).ToArray();
-        Assert.InRange(water.Length, 200, 400);
+        Assert.Equal(24 * 24, water.Length);
         Assert.All(water, i => Assert.True(i % 256 >= 48 && i % 256 < 72 && i / 256 >= 158 && i / 256 < 182));
     }
 

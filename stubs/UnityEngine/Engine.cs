@@ -167,7 +167,11 @@ namespace UnityEngine
                 component.gameObject.components.Remove(component);
                 return;
             }
-            GameObject gameObject = (GameObject)obj;
+            if (!(obj is GameObject gameObject))
+            {
+                obj.destroyed = true;
+                return;
+            }
             foreach (Transform child in gameObject.transform.children.ToArray())
             {
                 Remove(child.gameObject);
