@@ -92,7 +92,7 @@ public class BitmapSpawner : MonoBehaviour
                     }
                     if (chance(spawnChance))
                     {
-                        PlaceTrees(v3Origin, _spawnColors[i], _heightColors[i], i);
+                        PlaceTrees(v3Origin, _spawnColors[i], _heightColors[i]);
                     }
 
                 }
@@ -116,7 +116,7 @@ public class BitmapSpawner : MonoBehaviour
         }
     }
 
-    private void PlaceTrees(Vector3 v3Pos, Color32 spawnColor, Color32 heightColor, int gridIndex)
+    private void PlaceTrees(Vector3 v3Pos, Color32 spawnColor, Color32 heightColor)
     {
         if (spawnColor.r == 0 && spawnColor.g == 0 && spawnColor.b == 0)
         {

@@ -160,16 +160,15 @@ namespace UnityEngine
 
         static void Remove(Object obj)
         {
-            // A type test, since a destroyed object already equals null.
+            obj.destroyed = true;
+            // Type tests, since a destroyed object already equals null. An asset is only marked.
             if (obj is Component component)
             {
-                component.destroyed = true;
                 component.gameObject.components.Remove(component);
                 return;
             }
             if (!(obj is GameObject gameObject))
             {
-                obj.destroyed = true;
                 return;
             }
             foreach (Transform child in gameObject.transform.children.ToArray())
@@ -178,7 +177,6 @@ namespace UnityEngine
             }
             gameObject.transform.parent = null;
             gameObject.components.ForEach(c => c.destroyed = true);
-            gameObject.destroyed = true;
             objects.Remove(gameObject);
         }
     }
