@@ -143,7 +143,6 @@ public class BitmapSpawner : MonoBehaviour
         // Assigning parent keeps world position and scale, so randScale stays the tree's world
         // size.
         goTree.transform.parent = _parentObj;
-        Tree tree = goTree.GetComponent<Tree>();
     }
 
     private void PlaceObj(Vector3 v3Pos, Color32 spawnColor, Color32 heightColor, int gridIndex)

@@ -69,9 +69,6 @@ public class Damsel : MonoBehaviour
         // Calculate new waypoints if reached final goal
         if(_wayPoints.Count == 0) {
 
-            Vector3 _Target;
-            _Target = new Vector3();
-
             // 7x7 cost grid centred on the current cell; index 3 is the own cell and the lowest
             // total wins.
             float[,] SurroundingsList = new float[7,7];
@@ -131,7 +128,7 @@ public class Damsel : MonoBehaviour
             int finY = (int)transform.position.z + maxY - 3;
             // Pixel index is x + width*z, so the heightmap must match the grid size for finX/finY
             // to land inside it.
-            _Target = new Vector3(finX, -10 + 20 * _heightMap.GetPixels32()[finX + _heightMap.width * finY].r / 255f, finY);
+            Vector3 _Target = new Vector3(finX, -10 + 20 * _heightMap.GetPixels32()[finX + _heightMap.width * finY].r / 255f, finY);
 
             // Path finding
             float[,] searchlist = new float[Width,Height];
@@ -157,8 +154,7 @@ public class Damsel : MonoBehaviour
                     Debug.Log(_Target);
                     throw new Exception();
                 }
-                ValuePriority<Point> currentValue = queue.GetFirst();
-                Point current = currentValue.Value;
+                Point current = queue.GetFirst().Value;
                 for(int i = -1; i < 2; i++) {
                     for(int j = -1; j < 2; j++) {
                         if(current.X + i < 0 || current.Y + j < 0 || current.X + i > Width - 1 || current.Y + j > Height - 1) continue;
@@ -186,8 +182,7 @@ public class Damsel : MonoBehaviour
                 }
             }
 
-            List<Vector3> list;
-            list = new List<Vector3>() { _Target };
+            List<Vector3> list = new List<Vector3>() { _Target };
 
             // Walks back from the target to the lowest-cost neighbour until the own cell is
             // reached.

@@ -49,7 +49,7 @@ public class GameController : MonoBehaviour
 		{
 			// Random.Range with ints excludes the upper bound, so positions are 0..255.
 			Vector3 pos = new Vector3(Random.Range(0, 256), 0, Random.Range(0, 256));
-			GameObject obj = (GameObject) Instantiate(damselObjs[Random.Range(0, damselObjs.Length)], pos, Quaternion.identity);
+			Instantiate(damselObjs[Random.Range(0, damselObjs.Length)], pos, Quaternion.identity);
 		}
 	}
 }

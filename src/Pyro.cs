@@ -174,8 +174,7 @@ public class Pyro : MonoBehaviour
 
                 bool done = false;
                 while(queue.Count() != 0 && !done) {
-                    ValuePriority<Point> currentValue = queue.GetFirst();
-                    Point current = currentValue.Value;
+                    Point current = queue.GetFirst().Value;
                     for(int i = -1; i < 2; i++) {
                         for(int j = -1; j < 2; j++) {
                             if(current.X + i < 0 || current.Y + j < 0 || current.X + i > Width - 1 || current.Y + j > Height - 1) continue;
@@ -197,8 +196,7 @@ public class Pyro : MonoBehaviour
                     }
                 }
 
-                List<Vector3> list;
-                list = new List<Vector3>() { _Target };
+                List<Vector3> list = new List<Vector3>() { _Target };
 
                 while((int)list[list.Count - 1].x != (int)_position.x || (int)list[list.Count - 1].z != (int)_position.z) {
                     Vector3 looking_from = list[list.Count - 1];

@@ -49,9 +49,6 @@ public class RenderTreeStateTexture : MonoBehaviour
         cameraImage.Apply();
         // Restores whichever target was active before the read.
         RenderTexture.active = renderTexture;
-        Texture2D img = new Texture2D(size, size);
-        img.ReadPixels(new Rect(0, 0, size, size), 0, 0);
-        img.Apply();
         material.SetTexture("_RenderTexture", cameraImage);
 
         StartCoroutine(passRT());
@@ -71,11 +68,7 @@ public class RenderTreeStateTexture : MonoBehaviour
         cameraImage.ReadPixels(new Rect(0, 0, size, size), 0, 0);
         cameraImage.Apply();
         RenderTexture.active = renderTexture;
-        Texture2D img = new Texture2D(size, size);
-        img.ReadPixels(new Rect(0, 0, size, size), 0, 0);
-        img.Apply();
-        Destroy(img);
-        material.SetTexture("_RenderTexture", cameraImage); ;
+        material.SetTexture("_RenderTexture", cameraImage);
     }
 
 }

@@ -161,16 +161,13 @@ namespace UnityEngine
         static void Remove(Object obj)
         {
             obj.destroyed = true;
-            // Type tests, since a destroyed object already equals null. An asset is only marked.
+            // A type test, since a destroyed object already equals null.
             if (obj is Component component)
             {
                 component.gameObject.components.Remove(component);
                 return;
             }
-            if (!(obj is GameObject gameObject))
-            {
-                return;
-            }
+            GameObject gameObject = (GameObject)obj;
             foreach (Transform child in gameObject.transform.children.ToArray())
             {
                 Remove(child.gameObject);
