@@ -110,22 +110,22 @@ public class Damsel : MonoBehaviour
                 }
             }
 
-            // Although named max, this scan looks for the lowest cost cell.
-            float maxVal = float.MaxValue;
-            int maxX = -1, maxY = -1;
+            // Find the lowest cost cell
+            float minVal = float.MaxValue;
+            int minX = -1, minY = -1;
             for(int x = 0; x < 7; x++) {
                 for(int y = 0; y < 7; y++) {
-                    if(maxVal > SurroundingsList[x,y]) {
-                        maxVal = SurroundingsList[x,y];
-                        maxX = x;
-                        maxY = y;
+                    if(minVal > SurroundingsList[x,y]) {
+                        minVal = SurroundingsList[x,y];
+                        minX = x;
+                        minY = y;
                     }
                 }
             }
 
             // Set target waypoint
-            int finX = (int)transform.position.x + maxX - 3;
-            int finY = (int)transform.position.z + maxY - 3;
+            int finX = (int)transform.position.x + minX - 3;
+            int finY = (int)transform.position.z + minY - 3;
             // Pixel index is x + width*z, so the heightmap must match the grid size for finX/finY
             // to land inside it.
             Vector3 _Target = new Vector3(finX, -10 + 20 * _heightMap.GetPixels32()[finX + _heightMap.width * finY].r / 255f, finY);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A heavier version of GridObject, with an index for fast grid conversion.
+/// A heavier version of IGridObject, with an index for fast grid conversion.
 /// Use this for Non-Moving objects.
 /// </summary>
 public class GridObject : MonoBehaviour, IGridObject
